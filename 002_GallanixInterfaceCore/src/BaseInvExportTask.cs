@@ -123,20 +123,18 @@ namespace Gallanix.Interface.Core
                 sb.Append(" = 0");
             }
 
-            // This " AND " is appended before it is known whether any selector matches.
-            sb.Append((sb.Length > 0) ? " AND " : "");
-
             // Only one selector is used, in this priority: run number, then document number, then
-            // invoice number, then date range. If none is set, the filter ends in a dangling " AND
-            // ", so at least one selector must be given before GetInvoices is called.
+            // invoice number, then date range. If none is set, the conditions above stand alone.
             if (InvoiceRunNr > 0)
             {
+                sb.Append((sb.Length > 0) ? " AND " : "");
                 sb.Append("[InvoiceRunNbr]");
                 sb.Append(" = ");
                 sb.Append(InvoiceRunNr);
             }
             else if (!String.IsNullOrWhiteSpace(DocNr))
             {
+                sb.Append((sb.Length > 0) ? " AND " : "");
                 sb.Append("[DocNr]");
                 sb.Append(" = '");
                 // Single quotes are doubled so that a number containing an apostrophe stays inside
@@ -146,6 +144,7 @@ namespace Gallanix.Interface.Core
             }
             else if (!String.IsNullOrWhiteSpace(InvNr))
             {
+                sb.Append((sb.Length > 0) ? " AND " : "");
                 sb.Append("[InvNbr]");
                 sb.Append(" = '");
                 sb.Append(InvNr.Replace("'", "''"));
@@ -153,6 +152,7 @@ namespace Gallanix.Interface.Core
             }
             else if (IsValidDate(DateFrom) && IsValidDate(DateTo))
             {
+                sb.Append((sb.Length > 0) ? " AND " : "");
                 sb.Append("(");
                 sb.Append("[InvDate]");
                 sb.Append(" >= '");
@@ -270,7 +270,7 @@ namespace Gallanix.Interface.Core
             // The result never exceeds maxLength: three characters are kept free for "...". For
             // example, with maxLength 10 a 12-character text becomes 7 characters plus "...". A
             // maxLength of 1 or 2 makes Substring throw for longer texts.
-            return text.Length > maxLength - 3 ? $"{text.Substring(0, maxLength - 3)}..." : text;
+            return text.Length > maxLength ? $"{text.Substring(0, maxLength - 3)}..." : text;
         }
 
         internal static string CheckAddressNameLenght(string name, int maxLength)
@@ -418,9 +418,7 @@ namespace Gallanix.Interface.Core
             sb.Append(" / ");
             sb.Append(TaxBaseAmount.ToString("N2"));
             sb.Append(" / ");
-            // BaseAmountIncl is appended without "N2", so it uses the default decimal format of
-            // the current culture.
-            sb.Append(BaseAmountIncl);
+            sb.Append(BaseAmountIncl.ToString("N2"));
             sb.Append(" / ");
             sb.Append(BaseAmountInclCalc.ToString("N2"));
             return sb.ToString();
