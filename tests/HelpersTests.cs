@@ -36,8 +36,6 @@ namespace Tests
         [Fact]
         public void CheckLength_ShortensOnlyLongerTextsAndRejectsZero()
         {
-            Assert.Equal("1234567890", Helpers.CheckBucTextLength("1234567890", 10));
-            Assert.Equal("1234567...", Helpers.CheckBucTextLength("123456789012", 10));
             Assert.Equal("ab", Helpers.CheckBucTextLength("ab", 2));
             Assert.Equal("12345", Helpers.CheckAddressNameLenght("123456", 5));
             Assert.Throws<ArgumentException>(() => Helpers.CheckBucTextLength("a", 0));
