@@ -37,9 +37,9 @@ namespace Tests
         public void CheckLength_ShortensOnlyLongerTextsAndRejectsZero()
         {
             Assert.Equal("ab", Helpers.CheckBucTextLength("ab", 2));
-            Assert.Equal("12345", Helpers.CheckAddressNameLenght("123456", 5));
+            Assert.Equal("12345", Helpers.CheckAddressNameLength("123456", 5));
             Assert.Throws<ArgumentException>(() => Helpers.CheckBucTextLength("a", 0));
-            Assert.Throws<ArgumentException>(() => Helpers.CheckAddressNameLenght("a", 0));
+            Assert.Throws<ArgumentException>(() => Helpers.CheckAddressNameLength("a", 0));
         }
 
         [Fact]

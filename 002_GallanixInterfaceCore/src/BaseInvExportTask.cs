@@ -197,35 +197,35 @@ namespace Gallanix.Interface.Core
 
             // A non-empty AlterTaxCode takes precedence over TaxCode. If no tax object is
             // attached, the result is an empty string rather than null.
-            return docDetail.VatCodeObj is Api.Financial.Tax pos
-                ? string.IsNullOrWhiteSpace(pos.AlterTaxCode) ? pos.TaxCode : pos.AlterTaxCode
+            return docDetail.VatCodeObj is Api.Financial.Tax tax
+                ? string.IsNullOrWhiteSpace(tax.AlterTaxCode) ? tax.TaxCode : tax.AlterTaxCode
                 : "";
         }
 
         /// <summary>
         /// Methode à retourner l'un des deux codes taxes utilisables, la facture peut avoir des montants d'escompte soumis à TVA différentes d'où l'argument bool isInvAdd
         /// </summary>
-        /// <param name="docDetail">Facture</param>
+        /// <param name="docHdr">Facture</param>
         /// <param name="isInvAdd">Position à exporter (True = InvAdd, False = InvDeduction)</param>
-        public static string GetTaxCode(Api.Invoice.DocHdr docDetail, bool isInvAdd)
+        public static string GetTaxCode(Api.Invoice.DocHdr docHdr, bool isInvAdd)
         {
-            if (docDetail == null)
+            if (docHdr == null)
             {
-                throw new ArgumentNullException(nameof(docDetail));
+                throw new ArgumentNullException(nameof(docHdr));
             }
 
             // The invoice can carry an addition and a deduction that are taxed at different rates,
             // so the caller picks which VAT code to read.
             if (isInvAdd)
             {
-                return docDetail.InvAddVatCodeObj is Api.Financial.Tax pos
-                    ? (string.IsNullOrWhiteSpace(pos.AlterTaxCode) ? pos.TaxCode : pos.AlterTaxCode)
+                return docHdr.InvAddVatCodeObj is Api.Financial.Tax tax
+                    ? (string.IsNullOrWhiteSpace(tax.AlterTaxCode) ? tax.TaxCode : tax.AlterTaxCode)
                     : "";
             }
             else
             {
-                return docDetail.InvDeductionVatCodeObj is Api.Financial.Tax pos
-                    ? (string.IsNullOrWhiteSpace(pos.AlterTaxCode) ? pos.TaxCode : pos.AlterTaxCode)
+                return docHdr.InvDeductionVatCodeObj is Api.Financial.Tax tax
+                    ? (string.IsNullOrWhiteSpace(tax.AlterTaxCode) ? tax.TaxCode : tax.AlterTaxCode)
                     : "";
             }
         }
@@ -273,7 +273,7 @@ namespace Gallanix.Interface.Core
             return text.Length > maxLength ? $"{text.Substring(0, maxLength - 3)}..." : text;
         }
 
-        internal static string CheckAddressNameLenght(string name, int maxLength)
+        internal static string CheckAddressNameLength(string name, int maxLength)
         {
             if (maxLength <= 0)
             {
