@@ -102,7 +102,7 @@ namespace Gallanix.Interface.Core
             // is then copied into a new list.
             App.AddressManager.Addresses.Select("", "[AutoAdressNbr]");
             List<Address> addresses = App.AddressManager.Addresses.ToList();
-            Log.TraceFormat(String.Format("Found {0} addresses from gallanix db", addresses.Count));
+            Log.TraceFormat("Found {0} addresses from gallanix db", addresses.Count);
             return addresses;
         }
         #endregion
@@ -116,8 +116,8 @@ namespace Gallanix.Interface.Core
             // Bei empty import invoice with not exported status
             if (OnlyNotExported)
             {
-                // sb is never empty at this point because of the completed-invoice condition, so "
-                // AND " is always appended.
+                // sb is never empty at this point because of the completed-invoice condition,
+                // so " AND " is always appended.
                 sb.Append((sb.Length > 0) ? " AND " : "");
                 sb.Append("[AccDelivered]");
                 sb.Append(" = 0");
