@@ -12,7 +12,7 @@ namespace Desktopicon
             // Everything is resolved against the process's current directory, not the executable's
             // folder, so the shortcut is only correct when run from the install folder.
             string sPath = Directory.GetCurrentDirectory();
-            string txt = sPath +"\\"+ "Interface.exe";
+            string sTarget = sPath +"\\"+ "Interface.exe";
             string sDesktop = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
             IWshShell shell = new WshShell();
             IWshShortcut shortcut;
@@ -22,7 +22,7 @@ namespace Desktopicon
             {
                 System.IO.File.Delete(sDesktop + "\\" + "Vbuster.lnk");
                 shortcut = (IWshShortcut)shell.CreateShortcut(sDesktop + "\\" + "Vbuster.lnk");
-                shortcut.TargetPath = txt;
+                shortcut.TargetPath = sTarget;
                 shortcut.Description = "Vbuster interface";
                 shortcut.IconLocation = sPath+"\\vb.ico";
                 // The working directory is that same folder, so Interface.exe starts beside its
@@ -33,7 +33,7 @@ namespace Desktopicon
             else
             {
                 shortcut = (IWshShortcut)shell.CreateShortcut(sDesktop + "\\" + "Vbuster.lnk");
-                shortcut.TargetPath = txt;
+                shortcut.TargetPath = sTarget;
                 shortcut.Description = "Vbuster interface";
                 shortcut.IconLocation = sPath + "\\vb.ico";
                 shortcut.WorkingDirectory = sPath;

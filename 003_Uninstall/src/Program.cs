@@ -9,7 +9,6 @@ namespace Uninstall
         {
             // Only the current user's desktop is searched; a shortcut on the shared desktop stays.
             string des = Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
-            string loc = Directory.GetCurrentDirectory();
             // Nothing happens when no shortcut exists.
             if (File.Exists(des +"\\Vbuster.lnk"))
             {
